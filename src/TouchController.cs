@@ -1,0 +1,219 @@
+using UnityEngine;
+using System.Collections.Generic;
+using EasyToucher;
+namespace MonoEngine
+{
+    /// <summary>
+    /// Each list mirrors the handlers it has attached, so the same delegate is never subscribed
+    /// twice and unregistering an unknown one is a no-op.
+    /// </summary>
+    public class TouchController : ITouch
+    {
+        //简单的点击Down事件
+        public void SimpleTap(EasyTouch.SimpleTapHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                // The Contains check keeps a handler from being added twice, which would make it
+                // fire twice per tap.
+                if (!this._simpletaplist.Contains(_touch))
+                {
+                    EasyTouch.On_SimpleTap += _touch;
+                    _simpletaplist.Add(_touch);
+                }
+            }
+            else
+            {
+                // Unsubscribing only handlers in the list keeps the list and the event
+                // subscriptions in step.
+                if (this._simpletaplist.Contains(_touch))
+                {
+                    EasyTouch.On_SimpleTap -= _touch;
+                    this._simpletaplist.Remove(_touch);
+                }
+            }
+        }
+        //长按Down事件
+        public void LongTapStart(EasyTouch.LongTapStartHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._longtapstartlist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTapStart += _touch;
+                    this._longtapstartlist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._longtapstartlist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTapStart -= _touch;
+                    this._longtapstartlist.Remove(_touch);
+                }
+            }
+        }
+
+        //长按事件
+        public void LongTap(EasyTouch.LongTapHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._longtaplist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTap += _touch;
+                    this._longtaplist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._longtaplist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTap -= _touch;
+                    this._longtaplist.Remove(_touch);
+                }
+            }
+        }
+        //长按Up事件
+        public void LongTapEnd(EasyTouch.LongTapEndHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._longtapendlist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTapEnd += _touch;
+                    this._longtapendlist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._longtapendlist.Contains(_touch))
+                {
+                    EasyTouch.On_LongTapEnd -= _touch;
+                    this._longtapendlist.Remove(_touch);
+                }
+            }
+        }
+
+        public void DragStart(EasyTouch.DragStartHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._dragstartlist.Contains(_touch))
+                {
+                    EasyTouch.On_DragStart += _touch;
+                    this._dragstartlist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._dragstartlist.Contains(_touch))
+                {
+                    EasyTouch.On_DragStart -= _touch;
+                    this._dragstartlist.Remove(_touch);
+                }
+            }
+        }
+
+        public void Drag(EasyTouch.DragHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._draglist.Contains(_touch))
+                {
+                    EasyTouch.On_Drag += _touch;
+                    this._draglist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._draglist.Contains(_touch))
+                {
+                    EasyTouch.On_Drag -= _touch;
+                    this._draglist.Remove(_touch);
+                }
+            }
+        }
+
+        public void DragEnd(EasyTouch.DragEndHandler _touch, bool isRegister)
+        {
+            if (isRegister)
+            {
+                if (!this._dragendlist.Contains(_touch))
+                {
+                    EasyTouch.On_DragEnd += _touch;
+                    this._dragendlist.Add(_touch);
+                }
+            }
+            else
+            {
+                if (this._dragendlist.Contains(_touch))
+                {
+                    EasyTouch.On_DragEnd -= _touch;
+                    this._dragendlist.Remove(_touch);
+                }
+            }
+        }
+
+        private List<EasyTouch.DragStartHandler> _dragstartlist = new List<EasyTouch.DragStartHandler>();
+        private List<EasyTouch.DragEndHandler> _dragendlist = new List<EasyTouch.DragEndHandler>();
+        private List<EasyTouch.DragHandler> _draglist = new List<EasyTouch.DragHandler>();
+        private List<EasyTouch.LongTapEndHandler> _longtapendlist = new List<EasyTouch.LongTapEndHandler>();
+        private List<EasyTouch.LongTapHandler> _longtaplist = new List<EasyTouch.LongTapHandler>();
+        private List<EasyTouch.LongTapStartHandler> _longtapstartlist = new List<EasyTouch.LongTapStartHandler>();
+        private List<EasyTouch.SimpleTapHandler> _simpletaplist = new List<EasyTouch.SimpleTapHandler>();
+
+
+
+        //控制触发事件
+        public bool TouchActive(bool isActive)
+        {
+            // Only tap and drag handlers are switched; long-tap and drag start and end handlers
+            // stay attached whatever isActive is.
+            if (isActive)
+            {
+                // Calling this with true twice adds each handler again, since the list is not
+                // checked here.
+                foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
+                    EasyTouch.On_SimpleTap += _touch;
+
+                foreach (EasyTouch.DragHandler _touch in this._draglist)
+                    EasyTouch.On_Drag += _touch;
+
+                // The log texts are the other way round from the branch they sit in; this branch
+                // attaches handlers.
+                Debug.Log("暂停所有触摸消息");
+            }
+            else
+            {
+                foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
+                    EasyTouch.On_SimpleTap -= _touch;
+
+                foreach (EasyTouch.DragHandler _touch in this._draglist)
+                    EasyTouch.On_Drag -= _touch;
+
+                Debug.Log("开启所有触摸消息");
+            }
+
+            // Returns the argument as given, not the resulting state.
+            return isActive;
+        }
+
+        /// <summary>
+        /// Only tap and drag handlers are detached and cleared; the other lists keep their entries
+        /// and subscriptions.
+        /// </summary>
+        public void Destroy()
+        {
+            //清除触摸事件
+            foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
+                EasyTouch.On_SimpleTap -= _touch;
+
+            foreach (EasyTouch.DragHandler _touch in this._draglist)
+                EasyTouch.On_Drag -= _touch;
+
+            this._simpletaplist.Clear();
+            this._draglist.Clear();
+        }
+    }
+}
