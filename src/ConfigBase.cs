@@ -64,6 +64,7 @@ namespace MonoEngine
                 // ItemLists is a snapshot taken at load time, so nodes added later by AddNode are
                 // not in it until ResRank reselects.
                 ItemLists = Doc.SelectNodes("root/item");
+                GetConfig();
             }
             catch (System.Exception ex)
             {
@@ -90,6 +91,7 @@ namespace MonoEngine
                     Doc.XmlResolver = null;
                     Doc.Load(stream);
                     ItemLists = Doc.SelectNodes("root/item");
+                    GetConfig();
                 }
                 catch(System.Exception e)
                 {
@@ -251,11 +253,11 @@ namespace MonoEngine
                 }
                 if(null != node.Attributes["Id"])
                 {
-                    // Each ChangeXml call saves the file, so n items mean n writes. If an old Id
-                    // equals an earlier item's new Id, the lookup can hit that earlier item first.
-                    ChangeXml(uint.Parse(node.Attributes["Id"].Value), "Id", Id.ToString());
+                    // Each item gets its own new Id; the file is saved once at the end.
+                    node.Attributes["Id"].InnerText = Id.ToString();
                 }
             }
+            Doc.Save(_filePath);
         }
     }
 }

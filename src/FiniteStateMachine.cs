@@ -51,7 +51,7 @@ public class FiniteStateMachine
         {
             return null;
         }
-        T cfsm = mStateStack.Peek() as T;
+        T cfsm = mStateStack.Peek().State as T;
         return cfsm;
     }
 
@@ -177,9 +177,8 @@ public class FiniteStateMachine
             int i = 0;
             foreach (var state in mStateStack)
             {
-                // Stack enumeration goes from top to bottom, so index Count - 2 is the second from
-                // the bottom, not the one under the top.
-                if (i++ == mStateStack.Count - 2)
+                // Stack enumeration goes from top to bottom, so index 1 is the one under the top.
+                if (i++ == 1)
                 {
                     lastStateName = state.StateName;
                 }

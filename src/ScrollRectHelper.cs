@@ -49,7 +49,7 @@ namespace MonoEngine
  
         public virtual void OnBeginDrag(PointerEventData eventData) {
             _isDrag = true;
-            _beginX = eventData.delta.x;
+            _beginX = eventData.position.x;
         }
  
         public virtual void OnEndDrag(PointerEventData eventData) {
@@ -59,9 +59,8 @@ namespace MonoEngine
                 posValue = _srect.horizontalNormalizedPosition; 
             else posValue = _srect.verticalNormalizedPosition;
             int i = 0;
-            // Compares the pointer delta at the end of the drag with the delta at its start, not
-            // the total distance moved.
-            bool isUp = (eventData.delta.x - _beginX > 0) ? true : false;
+            // Compares the pointer position at the end of the drag with its position at the start.
+            bool isUp = (eventData.position.x - _beginX > 0) ? true : false;
  
             
             var offset = Mathf.Abs(_listPageValue[i] - posValue);

@@ -59,9 +59,9 @@ namespace MonoEngine
                 ObjectSizeChangeDataModel.itemRectTransform = this.transform;
                 ObjectSizeChangeDataModel.isPress = true;
 
-                // Reset on every press, so release always tweens back to (1,1,1), not to the scale
-                // before the press. For example, scale 2 shrinks to 1.9 and then returns to 1.
-                BtnSize = Vector3.one;
+                // Kept on every press, so release tweens back to the scale before the press. For
+                // example, scale 2 shrinks to 1.9 and then returns to 2.
+                BtnSize = this.transform.localScale;
 
                 ObjectSizeChange(ObjectSizeChangeDataModel);
             }

@@ -180,9 +180,7 @@ namespace MonoEngine
                 foreach (EasyTouch.DragHandler _touch in this._draglist)
                     EasyTouch.On_Drag += _touch;
 
-                // The log texts are the other way round from the branch they sit in; this branch
-                // attaches handlers.
-                Debug.Log("暂停所有触摸消息");
+                Debug.Log("开启所有触摸消息");
             }
             else
             {
@@ -192,7 +190,7 @@ namespace MonoEngine
                 foreach (EasyTouch.DragHandler _touch in this._draglist)
                     EasyTouch.On_Drag -= _touch;
 
-                Debug.Log("开启所有触摸消息");
+                Debug.Log("暂停所有触摸消息");
             }
 
             // Returns the argument as given, not the resulting state.

@@ -51,8 +51,8 @@ namespace MonoEngine {
                     if (_model.CacheDic.ContainsKey(uiName)) _model.CacheDic[uiName].SetActive(false);
                     return _model.CacheDic.ContainsKey(uiName) ? Model.CacheDic[uiName] : null;
                 case UIOption.CloseFront:
-                    // GetFrontView sorts ActiveViewList in place and indexes it at 0, so at least
-                    // one view must be listed.
+                    // GetFrontView sorts ActiveViewList in place and takes its last entry, so at
+                    // least one view must be listed.
                     GetFrontView(_model.ActiveViewList).SetActive(false);
                     break;
                 case UIOption.CloseOther:
@@ -301,10 +301,11 @@ namespace MonoEngine {
         }
 
         /// <summary>
-        /// After sorting, the first entry is the view with the lowest sibling index.
+        /// After sorting, the last entry is the view with the highest sibling index, the one in
+        /// front.
         /// </summary>
         private MonoBehaviour GetFrontView(System.Collections.Generic.List<MonoBehaviour> viewList) {
-            return BubbleSort(viewList)[0];
+            return BubbleSort(viewList)[viewList.Count - 1];
         }
 
         /// <summary>

@@ -230,9 +230,8 @@ namespace MonoEngine
         public enum ObjectOrientType { None, LeftUp, Left, LeftDown, Up, Middle, Down, RightUp, Right, RightDown }
         public static ObjectOrientType GetObjectOrientWithCamera(this GameObject go,Camera camera)
         {
-            // Screen point is in pixels while the clamp is to 0..1, so any point right of or above
-            // one pixel counts as being on the right or top edge.
-            Vector3 temp = camera.WorldToScreenPoint(go.transform.position);
+            // The viewport point runs 0..1 across the view, so the clamp finds the edges it passed.
+            Vector3 temp = camera.WorldToViewportPoint(go.transform.position);
             float x = Mathf.Clamp(temp.x, 0, 1);
             float y = Mathf.Clamp(temp.y, 0, 1);
             if (x == 0 && y == 1)
@@ -435,12 +434,12 @@ namespace MonoEngine
 
         public static bool IsEqualZero(this string value)
         {
-            // Returns false only for the exact text "0" and true for anything else, including
+            // Returns true only for the exact text "0" and false for anything else, including
             // "0.0" and null.
             if (value == "0")
-                return false;
+                return true;
 
-            return true;
+            return false;
         }
 
         public static int GetNumberInt(this string str)

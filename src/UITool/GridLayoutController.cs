@@ -36,9 +36,16 @@ namespace MonoEngine.UITool
 
       void Update()
       {
-         // Pressing Space re-runs the vertical layout whatever arrayType is set.
+         // Pressing Space re-runs the layout that arrayType selects.
          if (Input.GetKeyDown(KeyCode.Space))
-            VerticalArray();
+         {
+            if (arrayType == ArrayType.Horizontal)
+               HorizontalArray();
+            else if (arrayType == ArrayType.Vertical)
+               VerticalArray();
+            else
+               RuleRowArray();
+         }
       }
 
       public enum ArrayType
@@ -123,7 +130,7 @@ namespace MonoEngine.UITool
          for (int i = 0; i < cacheTranList.Count; i++)
          {
             // Positions are item centres, so half the item's own width is added; e.g. widths 100
-            // and 50, gap 10, Center: total 160, start -80, centres -30 and 45.
+            // and 50, gap 10, Center: total 160, start -80, centres -30 and 55.
             cacheTranList[i].anchoredPosition = (new Vector2(totalLength + gridSizeXList[i] * 0.5f, 0));
             totalLength += gridSizeXList[i] + gridDistance.x;
          }
