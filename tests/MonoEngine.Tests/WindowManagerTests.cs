@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using MonoEngine;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,15 +21,6 @@ namespace MonoEngine.Tests
             mgr = new UIMgr();
             foreach (string path in new[] { "Login/LoginView", "A/One", "A/Two", "A/Three" })
                 mgr.Register(path, typeof(LoginView));
-        }
-
-        static string Logged(Action action)
-        {
-            TextWriter was = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { action(); } finally { Console.SetOut(was); }
-            return log.ToString();
         }
 
         [Fact]
@@ -66,7 +55,7 @@ namespace MonoEngine.Tests
             mgr.Register("", typeof(LoginView));
             Assert.False(mgr.Model.PathDic.ContainsKey(""));
             MonoBehaviour missing = null;
-            Assert.Contains("请使用Register方法注册UI对象！Nope", Logged(() => missing = mgr.OpenWindow("Nope", canvas)));
+            Assert.Contains("请使用Register方法注册UI对象！Nope", ConsoleLog.Of(() => missing = mgr.OpenWindow("Nope", canvas)));
             Assert.Null(missing);
         }
 
@@ -163,7 +152,7 @@ namespace MonoEngine.Tests
         {
             UIFromAssetMgr assets = new UIFromAssetMgr();
             LoginView bag = null;
-            Assert.Contains("先调用Register注册UI", Logged(() => bag = assets.OpenWindow<LoginView>("Bag")));
+            Assert.Contains("先调用Register注册UI", ConsoleLog.Of(() => bag = assets.OpenWindow<LoginView>("Bag")));
             Assert.Null(bag);
 
             bag = assets.OpenWindow<LoginView>("Bag", new GameObject("bagPrefab"), canvas);
