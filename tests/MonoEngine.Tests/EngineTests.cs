@@ -12,6 +12,8 @@ namespace MonoEngine.Tests
             public override void Init() { inits++; }
         }
 
+        class Service { }
+
         public EngineTests() { Host.Clear(); }
 
         [Fact]
@@ -50,6 +52,16 @@ namespace MonoEngine.Tests
             Counter fresh = Counter.instance;
             Assert.NotSame(placed, fresh);
             Assert.Equal(1, fresh.inits);
+        }
+
+        [Fact]
+        public void SingletonKeepsOneInstancePerTypeUntilRemoved()
+        {
+            Service first = Singleton.GetInstance<Service>();
+            Assert.Same(first, Singleton.GetInstance<Service>());
+            Assert.NotSame(first, Singleton.GetInstance<System.Text.StringBuilder>());
+            Singleton.RemoveInstance<Service>();
+            Assert.NotSame(first, Singleton.GetInstance<Service>());
         }
     }
 }
