@@ -19,13 +19,6 @@ namespace MonoEngine.Tests
             root = new GameObject("root");
         }
 
-        GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         static Camera MainCamera()
         {
             GameObject go = new GameObject("main", typeof(Camera));
@@ -59,8 +52,8 @@ namespace MonoEngine.Tests
         [Fact]
         public void HierarchyWalkSearchAndLayer()
         {
-            GameObject a = Child(root, "a"), b = Child(root, "b"), deep = Child(Child(a, "a1"), "deep");
-            Child(b, "hidden").SetActive(false);
+            GameObject a = Scene.Child(root.transform, "a"), b = Scene.Child(root.transform, "b"), deep = Scene.Child(Scene.Child(a.transform, "a1").transform, "deep");
+            Scene.Child(b.transform, "hidden").SetActive(false);
             List<string> seen = new List<string>();
             root.transform.TraverseHierarchy((t, depth) => seen.Add(t.gameObject.name + depth), 2);
             Assert.Equal(new[] { "root2", "b1", "hidden0", "a1", "a10" }, seen);
@@ -80,8 +73,8 @@ namespace MonoEngine.Tests
         [Fact]
         public void ActiveHelpersShowHideAndPickByName()
         {
-            Marker marker = Child(root, "m").AddComponent<Marker>();
-            Child(root, "x");
+            Marker marker = Scene.Child(root.transform, "m").AddComponent<Marker>();
+            Scene.Child(root.transform, "x");
             marker.SetActive(false);
             Assert.False(marker.gameObject.activeSelf);
             ((Transform)null).SetActive(true);
@@ -106,7 +99,7 @@ namespace MonoEngine.Tests
         [Fact]
         public void DestroyHelpersNowLaterAndAllChildren()
         {
-            GameObject now = Child(root, "now"), later = Child(root, "later"), kid = Child(later, "kid");
+            GameObject now = Scene.Child(root.transform, "now"), later = Scene.Child(root.transform, "later"), kid = Scene.Child(later.transform, "kid");
             now.DestroyGameObject();
             Assert.True(now == null);
             later.DestroyGameObject(1);
@@ -115,8 +108,8 @@ namespace MonoEngine.Tests
             Host.Run(0.2f);
             Assert.True(later == null && kid == null);
 
-            GameObject a = Child(root, "a");
-            Child(a, "a1");
+            GameObject a = Scene.Child(root.transform, "a");
+            Scene.Child(a.transform, "a1");
             root.DestroyAllChild();
             Assert.True(a == null);
             Assert.Equal(0, root.transform.childCount);

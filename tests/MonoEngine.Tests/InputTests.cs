@@ -185,9 +185,7 @@ namespace MonoEngine.Tests
         ScrollRectHelper MakePages()
         {
             GameObject scroll = new GameObject("scroll");
-            GameObject group = new GameObject("Group");
-            group.transform.SetParent(scroll.transform, false);
-            new GameObject("ScreenPart").transform.SetParent(group.transform, false);
+            Scene.Child(Scene.Child(scroll.transform, "Group").transform, "ScreenPart");
             ScrollRectHelper helper = scroll.AddComponent<ScrollRectHelper>();
             for (int i = 0; i < 3; i++) helper.AddScreen();
             return helper;

@@ -11,23 +11,16 @@ namespace MonoEngine.Tests
     {
         public LayoutTests() { Host.Clear(); }
 
-        static GameObject Child(Transform parent, string name, params System.Type[] types)
-        {
-            GameObject go = new GameObject(name, types);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
         // Children: an Image 100 wide and high, one measured by its child "size" (25 at scale 2),
         // and an inactive Image.
         GridLayoutController MakeGrid()
         {
             GridLayoutController grid = new GameObject("grid", typeof(RectTransform)).AddComponent<GridLayoutController>();
-            Child(grid.transform, "a", typeof(Image)).GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
-            RectTransform size = Child(Child(grid.transform, "b", typeof(RectTransform)).transform, "size", typeof(RectTransform)).GetComponent<RectTransform>();
+            Scene.Child(grid.transform, "a", typeof(Image)).GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
+            RectTransform size = Scene.Child(Scene.Child(grid.transform, "b", typeof(RectTransform)).transform, "size", typeof(RectTransform)).GetComponent<RectTransform>();
             size.sizeDelta = new Vector2(25, 25);
             size.localScale = Vector3.one * 2;
-            Child(grid.transform, "c", typeof(Image)).SetActive(false);
+            Scene.Child(grid.transform, "c", typeof(Image)).SetActive(false);
             grid.measureName = "size";
             grid.gridDistance = new Vector2(10, 10);
             return grid;
@@ -96,7 +89,7 @@ namespace MonoEngine.Tests
             root.SetActive(false);
             foreach (int digit in new[] { 3, 7, 0, 9, 1, 5, 8, 2, 6, 4 })
             {
-                Image image = Child(root.transform, "d", typeof(Image)).GetComponent<Image>();
+                Image image = Scene.Child(root.transform, "d", typeof(Image)).GetComponent<Image>();
                 image.sprite = new Sprite { name = "num_" + digit };
                 image.rectTransform.sizeDelta = new Vector2(20, 30);
             }
@@ -149,7 +142,7 @@ namespace MonoEngine.Tests
         public void ScrollAutoSelfAdaptionPinsToTheTopAndFollowsTheItemCount()
         {
             GameObject content = new GameObject("content", typeof(RectTransform));
-            for (int i = 0; i < 5; i++) Child(content.transform, "item", typeof(RectTransform));
+            for (int i = 0; i < 5; i++) Scene.Child(content.transform, "item", typeof(RectTransform));
             content.AddComponent<ScrollAutoSelfAdaption>();
             GridLayoutGroup grid = content.GetComponent<GridLayoutGroup>();
             grid.cellSize = new Vector2(100, 100);
@@ -161,7 +154,7 @@ namespace MonoEngine.Tests
             Assert.Equal(new Vector2(0.5f, 1), rect.pivot);
             Assert.Equal(0, rect.sizeDelta.y);
 
-            Child(content.transform, "item", typeof(RectTransform));
+            Scene.Child(content.transform, "item", typeof(RectTransform));
             Host.Frame();
             Assert.Equal(new Vector2(300, 660), rect.sizeDelta);
         }

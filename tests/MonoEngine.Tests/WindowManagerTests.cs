@@ -26,9 +26,9 @@ namespace MonoEngine.Tests
         [Fact]
         public void UIMgrOpensCachesAndClosesAView()
         {
-            new GameObject("Back").transform.SetParent(canvas, false);
-            new GameObject("Hud").transform.SetParent(canvas, false);
-            new GameObject("Top").transform.SetParent(canvas, false);
+            Scene.Child(canvas, "Back");
+            Scene.Child(canvas, "Hud");
+            Scene.Child(canvas, "Top");
             MonoBehaviour view = mgr.OpenWindow("Login/LoginView", canvas);
             Assert.IsType<LoginView>(view);
             Assert.Equal("LoginView", view.gameObject.name);
@@ -134,7 +134,7 @@ namespace MonoEngine.Tests
             Assert.Equal(Vector3.zero, shop.transform.localPosition);
             Assert.Equal(Vector3.one, shop.transform.localScale);
 
-            new GameObject("Later").transform.SetParent(canvas, false);
+            Scene.Child(canvas, "Later");
             assets.CloseWindow("Shop");
             Assert.False(shop.gameObject.activeSelf);
             Assert.Same(shop, assets.OpenWindow("Shop", canvas));
