@@ -4,6 +4,8 @@ namespace MonoEngine {
     [ExecuteInEditMode]
     public class CameraScale : MonoBehaviour
     {
+        // The camera's own field of view, kept at the first Start; saved with the scene.
+        public float baseFieldOfView;
 
         // Use this for initialization
         void Start()
@@ -22,9 +24,10 @@ namespace MonoEngine {
 
             Camera camera = gameObject.GetComponent<Camera>();
             float k = System.Convert.ToSingle(z / 720f);
-            // Multiplies the current value and runs in edit mode, so each Start widens the field
-            // of view again.
-            camera.fieldOfView *= k;
+            // Scales the kept field of view, so a Start run again, as in edit mode, does not
+            // widen it again.
+            if (baseFieldOfView == 0) baseFieldOfView = camera.fieldOfView;
+            camera.fieldOfView = baseFieldOfView * k;
         }
     }
 }

@@ -72,7 +72,8 @@ namespace MonoEngine {
                 if (Microphone.GetPosition(null) <= 0)
                 {
                     // Uses the default device, no looping, one second at 44100 Hz, so one channel
-                    // holds 44100 samples.
+                    // holds 44100 samples. The clip it replaces is freed first.
+                    Destroy(_audioSource.clip);
                     _audioSource.clip = Microphone.Start(null, false, 1, 44100);
                     microphoneWorking = true;
                     break;
@@ -115,6 +116,7 @@ namespace MonoEngine {
                         // Built as one channel at 44100 Hz, matching the recording settings.
                         AudioClip audioClip2 = AudioClip.Create("tom", samplesList.Length, 1, 44100, false);
                         audioClip2.SetData(samplesList, 0);
+                        Destroy(_audioSource.clip);
                         _audioSource.clip = audioClip2;
 
 

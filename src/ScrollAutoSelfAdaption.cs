@@ -25,7 +25,8 @@ namespace MonoEngine
             // GridLayoutGroup it normally returns this object's own grid.
             itemLayoutList = this.GetComponentInChildren<GridLayoutGroup>();
             itemLayoutRectTransform = this.itemLayoutList.GetComponent<RectTransform>();
-            itemCount = itemLayoutRectTransform.childCount;
+            // No count yet, so the first Update sets the height for the items already there.
+            itemCount = -1;
             Resetting();
         }
 
@@ -36,7 +37,7 @@ namespace MonoEngine
             itemHeight = itemLayoutList.cellSize.y + itemLayoutList.spacing.y;
             if (itemLayoutRectTransform!=null && itemCount != itemLayoutRectTransform.childCount)
             {
-                // Runs only when the child count changes; anchors are pinned to the top so that
+                // Runs on the first Update and when the child count changes; anchors are pinned to the top so that
                 // growing sizeDelta extends downward.
                 Resetting();
                 scrollContentRectTransform.anchoredPosition = Vector2.zero;

@@ -49,7 +49,7 @@ namespace MonoEngine
  
         public virtual void OnBeginDrag(PointerEventData eventData) {
             _isDrag = true;
-            _beginX = eventData.position.x;
+            _beginX = SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y;
         }
  
         public virtual void OnEndDrag(PointerEventData eventData) {
@@ -59,8 +59,9 @@ namespace MonoEngine
                 posValue = _srect.horizontalNormalizedPosition; 
             else posValue = _srect.verticalNormalizedPosition;
             int i = 0;
-            // Compares the pointer position at the end of the drag with its position at the start.
-            bool isUp = (eventData.position.x - _beginX > 0) ? true : false;
+            // Compares the pointer position at the end of the drag with its position at the start,
+            // along the scroll direction.
+            bool isUp = ((SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y) - _beginX > 0) ? true : false;
  
             
             var offset = Mathf.Abs(_listPageValue[i] - posValue);

@@ -168,17 +168,52 @@ namespace MonoEngine
         //控制触发事件
         public bool TouchActive(bool isActive)
         {
-            // Only tap and drag handlers are switched; long-tap and drag start and end handlers
-            // stay attached whatever isActive is.
+            // Every kind of handler is switched.
             if (isActive)
             {
-                // Calling this with true twice adds each handler again, since the list is not
-                // checked here.
+                // Each handler is taken off before it is added, so calling this with true twice
+                // still attaches it once.
                 foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
+                {
+                    EasyTouch.On_SimpleTap -= _touch;
                     EasyTouch.On_SimpleTap += _touch;
+                }
+
+                foreach (EasyTouch.LongTapStartHandler _touch in this._longtapstartlist)
+                {
+                    EasyTouch.On_LongTapStart -= _touch;
+                    EasyTouch.On_LongTapStart += _touch;
+                }
+
+                foreach (EasyTouch.LongTapHandler _touch in this._longtaplist)
+                {
+                    EasyTouch.On_LongTap -= _touch;
+                    EasyTouch.On_LongTap += _touch;
+                }
+
+                foreach (EasyTouch.LongTapEndHandler _touch in this._longtapendlist)
+                {
+                    EasyTouch.On_LongTapEnd -= _touch;
+                    EasyTouch.On_LongTapEnd += _touch;
+                }
+
+                foreach (EasyTouch.DragStartHandler _touch in this._dragstartlist)
+                {
+                    EasyTouch.On_DragStart -= _touch;
+                    EasyTouch.On_DragStart += _touch;
+                }
 
                 foreach (EasyTouch.DragHandler _touch in this._draglist)
+                {
+                    EasyTouch.On_Drag -= _touch;
                     EasyTouch.On_Drag += _touch;
+                }
+
+                foreach (EasyTouch.DragEndHandler _touch in this._dragendlist)
+                {
+                    EasyTouch.On_DragEnd -= _touch;
+                    EasyTouch.On_DragEnd += _touch;
+                }
 
                 Debug.Log("开启所有触摸消息");
             }
@@ -187,8 +222,23 @@ namespace MonoEngine
                 foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
                     EasyTouch.On_SimpleTap -= _touch;
 
+                foreach (EasyTouch.LongTapStartHandler _touch in this._longtapstartlist)
+                    EasyTouch.On_LongTapStart -= _touch;
+
+                foreach (EasyTouch.LongTapHandler _touch in this._longtaplist)
+                    EasyTouch.On_LongTap -= _touch;
+
+                foreach (EasyTouch.LongTapEndHandler _touch in this._longtapendlist)
+                    EasyTouch.On_LongTapEnd -= _touch;
+
+                foreach (EasyTouch.DragStartHandler _touch in this._dragstartlist)
+                    EasyTouch.On_DragStart -= _touch;
+
                 foreach (EasyTouch.DragHandler _touch in this._draglist)
                     EasyTouch.On_Drag -= _touch;
+
+                foreach (EasyTouch.DragEndHandler _touch in this._dragendlist)
+                    EasyTouch.On_DragEnd -= _touch;
 
                 Debug.Log("暂停所有触摸消息");
             }
@@ -198,8 +248,7 @@ namespace MonoEngine
         }
 
         /// <summary>
-        /// Only tap and drag handlers are detached and cleared; the other lists keep their entries
-        /// and subscriptions.
+        /// Every kind of handler is detached and its list cleared.
         /// </summary>
         public void Destroy()
         {
@@ -207,11 +256,31 @@ namespace MonoEngine
             foreach (EasyTouch.SimpleTapHandler _touch in this._simpletaplist)
                 EasyTouch.On_SimpleTap -= _touch;
 
+            foreach (EasyTouch.LongTapStartHandler _touch in this._longtapstartlist)
+                EasyTouch.On_LongTapStart -= _touch;
+
+            foreach (EasyTouch.LongTapHandler _touch in this._longtaplist)
+                EasyTouch.On_LongTap -= _touch;
+
+            foreach (EasyTouch.LongTapEndHandler _touch in this._longtapendlist)
+                EasyTouch.On_LongTapEnd -= _touch;
+
+            foreach (EasyTouch.DragStartHandler _touch in this._dragstartlist)
+                EasyTouch.On_DragStart -= _touch;
+
             foreach (EasyTouch.DragHandler _touch in this._draglist)
                 EasyTouch.On_Drag -= _touch;
 
+            foreach (EasyTouch.DragEndHandler _touch in this._dragendlist)
+                EasyTouch.On_DragEnd -= _touch;
+
             this._simpletaplist.Clear();
+            this._longtapstartlist.Clear();
+            this._longtaplist.Clear();
+            this._longtapendlist.Clear();
+            this._dragstartlist.Clear();
             this._draglist.Clear();
+            this._dragendlist.Clear();
         }
     }
 }

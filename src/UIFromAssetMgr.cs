@@ -98,9 +98,9 @@ namespace MonoEngine
 
                     }
 
-                    // A reopened window is added to the list again even if already present, so the
-                    // list can hold duplicates.
-                    _model.ActiveViewList.Add(Model.CacheDic[uiName] as MonoBehaviour);
+                    // A reopened window is listed once, not again if already present.
+                    if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName]))
+                        _model.ActiveViewList.Add(Model.CacheDic[uiName] as MonoBehaviour);
                     //调整层级
                     if (isShowIndex)
                         _model.CacheDic[uiName].transform.SetAsLastSibling();
@@ -119,9 +119,9 @@ namespace MonoEngine
                     _model.CacheDic.Add(uiName, script);
                     _model.ActiveViewList.Add(script);
 
-                    // A newly built window goes to sibling index 2, while a cached one goes last.
+                    // A newly built window goes last, in front, as a cached one does.
                     if (isShowIndex)
-                        script.transform.SetSiblingIndex(2);
+                        script.transform.SetAsLastSibling();
 
 
 

@@ -58,7 +58,6 @@ namespace MonoEngine
                 return;
             }
 
-            // Remove drops only the first match, so duplicates from repeated opens can remain.
             if (ActiveViewList.Contains(CacheDic[name]))
                 ActiveViewList.Remove(CacheDic[name]);
             
@@ -70,8 +69,9 @@ namespace MonoEngine
                 AssetDic.Remove(name);
             }
 
-            // A cache entry that is null because its object was destroyed throws here.
-            UnityExtendFunc.DestroyGameObject(CacheDic[name].gameObject);
+            // A cache entry whose object was already destroyed elsewhere has nothing left to destroy.
+            if (CacheDic[name] != null)
+                UnityExtendFunc.DestroyGameObject(CacheDic[name].gameObject);
             CacheDic.Remove(name);
         }
 
@@ -83,7 +83,7 @@ namespace MonoEngine
         {
             foreach (var uiName in CacheDic)
             {
-                if (view.gameObject == uiName.Value.gameObject)
+                if (uiName.Value != null && view.gameObject == uiName.Value.gameObject)
                     return uiName.Key;
             }
             return string.Empty;

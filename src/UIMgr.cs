@@ -24,9 +24,11 @@ namespace MonoEngine {
             if (_model.PathDic.ContainsKey(path)) {
                 Debug.LogWarning("UI已经存在，替换:" + path);
                 _model.PathDic[path] = path;
+                _model.TypeDic[path] = type;
             }
             else if (_model.TypeDic.ContainsKey(Path.GetFileNameWithoutExtension(path))) {
                 Debug.LogWarning("UI已经存在,替换:" + type);
+                _model.PathDic[path] = path;
                 _model.TypeDic[path] = type;
             }
             else {
@@ -82,6 +84,7 @@ namespace MonoEngine {
                 // A cached entry whose object Unity has destroyed compares equal to null. It is
                 // loaded again rather than reactivated.
                 if (_model.CacheDic[uiName] == null) {
+                    _model.ActiveViewList.RemoveAll(v => v == null);
                     // The path is relative to a "UI" folder under Resources. Registering
                     // "Login/LoginView" loads "UI/Login/LoginView" and names the instance
                     // "LoginView".
@@ -98,9 +101,8 @@ namespace MonoEngine {
                 else {
                     _model.CacheDic[uiName].gameObject.SetActive(true);
                 }
-                // There is no duplicate check, so reopening a view that is already open lists it a
-                // second time.
-                _model.ActiveViewList.Add(Model.CacheDic[uiName]);
+                // A view that is already listed is not listed a second time.
+                if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName])) _model.ActiveViewList.Add(Model.CacheDic[uiName]);
                 // The last sibling is drawn over the other children of the same parent.
                 if (isToFront) _model.CacheDic[uiName].transform.SetAsLastSibling();
             }
@@ -114,8 +116,8 @@ namespace MonoEngine {
                 MonoBehaviour mono = ui.AddComponent(type) as MonoBehaviour;
                 _model.CacheDic.Add(uiName, mono);
                 _model.ActiveViewList.Add(mono);
-                // A newly created view goes to sibling index 2, not to the last slot.
-                if (isToFront) mono.transform.SetSiblingIndex(2);
+                // A newly created view also goes to the last slot, in front of its siblings.
+                if (isToFront) mono.transform.SetAsLastSibling();
             }
 
             return _model.CacheDic[uiName];
@@ -153,6 +155,7 @@ namespace MonoEngine {
             Type type = _model.TypeDic[uiName];
             if (_model.CacheDic.ContainsKey(uiName)) {
                 if (_model.CacheDic[uiName] == null) {
+                    _model.ActiveViewList.RemoveAll(v => v == null);
                     GameObject ui = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + path));
                     ui.name = Path.GetFileNameWithoutExtension(path);
                     ui.transform.localPosition = Vector3.zero;
@@ -162,7 +165,7 @@ namespace MonoEngine {
                 else {
                     _model.CacheDic[uiName].gameObject.SetActive(true);
                 }
-                _model.ActiveViewList.Add(Model.CacheDic[uiName]);
+                if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName])) _model.ActiveViewList.Add(Model.CacheDic[uiName]);
                 if (isToFront) _model.CacheDic[uiName].transform.SetAsLastSibling();
             }
             else {
@@ -173,7 +176,7 @@ namespace MonoEngine {
                 MonoBehaviour mono = ui.AddComponent(type) as MonoBehaviour;
                 _model.CacheDic.Add(uiName, mono);
                 _model.ActiveViewList.Add(mono);
-                if (isToFront) mono.transform.SetSiblingIndex(2);
+                if (isToFront) mono.transform.SetAsLastSibling();
             }
 
             return _model.CacheDic[uiName];
@@ -212,6 +215,7 @@ namespace MonoEngine {
             Type type = _model.TypeDic[uiName];
             if (_model.CacheDic.ContainsKey(uiName)) {
                 if (_model.CacheDic[uiName] == null) {
+                    _model.ActiveViewList.RemoveAll(v => v == null);
                     GameObject ui = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + path));
                     ui.name = Path.GetFileNameWithoutExtension(path);
                     if (trParent != null)
@@ -223,7 +227,7 @@ namespace MonoEngine {
                 else {
                     _model.CacheDic[uiName].gameObject.SetActive(true);
                 }
-                _model.ActiveViewList.Add(Model.CacheDic[uiName]);
+                if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName])) _model.ActiveViewList.Add(Model.CacheDic[uiName]);
                 if (isToFront) _model.CacheDic[uiName].transform.SetAsLastSibling();
             }
             else {
@@ -236,7 +240,7 @@ namespace MonoEngine {
                 MonoBehaviour mono = ui.AddComponent(type) as MonoBehaviour;
                 _model.CacheDic.Add(uiName, mono);
                 _model.ActiveViewList.Add(mono);
-                if (isToFront) mono.transform.SetSiblingIndex(2);
+                if (isToFront) mono.transform.SetAsLastSibling();
             }
 
             return _model.CacheDic[uiName].GetComponent<T>();
@@ -274,6 +278,7 @@ namespace MonoEngine {
             Type type = _model.TypeDic[uiName];
             if (_model.CacheDic.ContainsKey(uiName)) {
                 if (_model.CacheDic[uiName] == null) {
+                    _model.ActiveViewList.RemoveAll(v => v == null);
                     GameObject ui = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + path));
                     ui.name = Path.GetFileNameWithoutExtension(path);
                     ui.transform.localPosition = Vector3.zero;
@@ -283,7 +288,7 @@ namespace MonoEngine {
                 else {
                     _model.CacheDic[uiName].gameObject.SetActive(true);
                 }
-                _model.ActiveViewList.Add(Model.CacheDic[uiName]);
+                if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName])) _model.ActiveViewList.Add(Model.CacheDic[uiName]);
                 if (isToFront) _model.CacheDic[uiName].transform.SetAsLastSibling();
             }
             else {
@@ -294,7 +299,7 @@ namespace MonoEngine {
                 MonoBehaviour mono = ui.AddComponent(type) as MonoBehaviour;
                 _model.CacheDic.Add(uiName, mono);
                 _model.ActiveViewList.Add(mono);
-                if (isToFront) mono.transform.SetSiblingIndex(2);
+                if (isToFront) mono.transform.SetAsLastSibling();
             }
 
             return _model.CacheDic[uiName].GetComponent<T>();

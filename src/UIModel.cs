@@ -42,7 +42,7 @@ namespace MonoEngine {
                 // throw.
                 foreach (var item in new List<KeyValuePair<string, MonoBehaviour>>(CacheDic)) {
                     if (!ActiveViewList.Contains(item.Value)) {
-                        item.Value.gameObject.DestroyGameObject();
+                        if (item.Value != null) item.Value.gameObject.DestroyGameObject();
                         CacheDic.Remove(item.Key);
                     }
                 }
@@ -67,7 +67,7 @@ namespace MonoEngine {
             if (PathDic.ContainsKey(name))
                 PathDic.Remove(name);
             PathDic.Remove(name);
-            CacheDic[name].gameObject.DestroyGameObject();
+            if (CacheDic[name] != null) CacheDic[name].gameObject.DestroyGameObject();
             CacheDic.Remove(name);
         }
 
@@ -77,7 +77,7 @@ namespace MonoEngine {
         /// </summary>
         public string GetUiName(MonoBehaviour view) {
             foreach (var item in CacheDic) {
-                if (view.gameObject == item.Value.gameObject) return item.Key;
+                if (item.Value != null && view.gameObject == item.Value.gameObject) return item.Key;
             }
             return string.Empty;
         }

@@ -17,6 +17,7 @@ public class UnityDispatcher : MonoBehaviour {
     public delegate void RenderImageHandler(GameObject e,RenderTexture source, RenderTexture des);
 
     public delegate void LevelWasLoadedHandler(GameObject e, int level);
+    public delegate void ApplicationStateHandler(GameObject e, bool state);
 
     public event EventHandler MouseEnter;
     void OnMouseEnter() { if (MouseEnter != null) MouseEnter(gameObject); }
@@ -62,11 +63,11 @@ public class UnityDispatcher : MonoBehaviour {
     public event EventHandler RenderObject;
     void OnRenderObject() { if (RenderObject != null) RenderObject(gameObject); }
 
-    public event EventHandler ApplicationPause;
-    void OnApplicationPause() { if (ApplicationPause != null) ApplicationPause(gameObject); }
+    public event ApplicationStateHandler ApplicationPause;
+    void OnApplicationPause(bool pauseStatus) { if (ApplicationPause != null) ApplicationPause(gameObject, pauseStatus); }
 
-    public event EventHandler ApplicationFocus;
-    void OnApplicationFocus() { if (ApplicationFocus != null) ApplicationFocus(gameObject); }
+    public event ApplicationStateHandler ApplicationFocus;
+    void OnApplicationFocus(bool hasFocus) { if (ApplicationFocus != null) ApplicationFocus(gameObject, hasFocus); }
 
     public event EventHandler ApplicationQuit;
     void OnApplicationQuit() { if (ApplicationQuit != null) ApplicationQuit(gameObject); }

@@ -7,10 +7,10 @@ namespace MonoEngine
     public static class UnityExtendFunc
     {
         /// <summary>
-        /// One shared handle for every SetActiveTrue call, so starting a new one cancels the
-        /// pending hide of any earlier object.
+        /// One handle for each object that SetActiveTrue shows, so calling it again on the same
+        /// object cancels that object's pending hide only.
         /// </summary>
-        static vp_Timer.Handle timerActive = new vp_Timer.Handle();
+        static System.Collections.Generic.Dictionary<GameObject, vp_Timer.Handle> timerActive = new System.Collections.Generic.Dictionary<GameObject, vp_Timer.Handle>();
         #region 二维变换
 
         public static void SetTransform(this GameObject go, Transform parent, bool isLocad, Vector3 positon, Vector3 Scale)
@@ -155,19 +155,21 @@ namespace MonoEngine
         {
             if (tr == null)
                 return;
-            timerActive.Cancel();
+            if (!timerActive.ContainsKey(tr.gameObject)) timerActive.Add(tr.gameObject, new vp_Timer.Handle());
+            timerActive[tr.gameObject].Cancel();
             tr.gameObject.SetActive(true);
             // The closure holds tr, so the object is hidden later even if it was reparented; if it
             // was destroyed first the call hits a destroyed object.
-            vp_Timer.In(delayFalseTimer , () => { tr.gameObject.SetActive(false); },timerActive);
+            vp_Timer.In(delayFalseTimer , () => { tr.gameObject.SetActive(false); },timerActive[tr.gameObject]);
         }
         public static void SetActiveTrue(this Transform tr, float delayFalseTimer)
         {
             if (tr == null)
                 return;
-            timerActive.Cancel();
+            if (!timerActive.ContainsKey(tr.gameObject)) timerActive.Add(tr.gameObject, new vp_Timer.Handle());
+            timerActive[tr.gameObject].Cancel();
             tr.gameObject.SetActive(true);
-            vp_Timer.In(delayFalseTimer, () => { tr.gameObject.SetActive(false); }, timerActive);
+            vp_Timer.In(delayFalseTimer, () => { tr.gameObject.SetActive(false); }, timerActive[tr.gameObject]);
         }
         public static Transform GetParent(this MonoBehaviour tr)
         {
@@ -418,9 +420,8 @@ namespace MonoEngine
         /// <returns></returns>
         public static Vector3 MyProject(this Vector3 v, Vector3 n)
         {
-            // Subtracts the part along n, giving the component perpendicular to n; the result is
-            // right only when n has length 1.
-            return v - Vector3.Dot(v, n) * n;
+            // The part of v along n, divided by n's squared length so n need not have length 1.
+            return Vector3.Dot(v, n) / Vector3.Dot(n, n) * n;
         }
 
         #endregion
@@ -428,8 +429,8 @@ namespace MonoEngine
         #region 判断字符串是否数字
         public static bool IsNumeric(this string value)
         {
-            // Also matches an empty string, a lone sign and a lone ".".
-            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
+            // At least one digit, so an empty string, a lone sign or a lone "." is not a number.
+            return System.Text.RegularExpressions.Regex.IsMatch(value, @"^[+-]?(\d+[.]?\d*|[.]\d+)$");
         }
 
         public static bool IsEqualZero(this string value)
@@ -447,9 +448,9 @@ namespace MonoEngine
             int num=0;
             if (str != null && str != string.Empty)
             {
-                // Removes every character except digits and dots, so "a1b2" becomes "12"; signs
-                // are removed too, so negatives come out positive.
-                str = System.Text.RegularExpressions.Regex.Replace(str, "[^\\d.\\d]", "");
+                // Removes every character except digits, dots and minus signs, so "a1b2" becomes
+                // "12" and "-5" stays negative.
+                str = System.Text.RegularExpressions.Regex.Replace(str, "[^\\d.\\d-]", "");
                 if (System.Text.RegularExpressions.Regex.IsMatch(str, @"^[+-]?\d*[.]?\d*$"))
                 {
                     // A value with a dot or one over int range fails to parse and leaves 0.

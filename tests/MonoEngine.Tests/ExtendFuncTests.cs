@@ -89,6 +89,10 @@ namespace MonoEngine.Tests
             Assert.True(marker.gameObject.activeSelf);
             Host.Run(0.5f);
             Assert.False(marker.gameObject.activeSelf);
+            marker.SetActiveTrue(1);
+            root.transform.Find("x").SetActiveTrue(1);
+            Host.Run(1.05f);
+            Assert.False(marker.gameObject.activeSelf);
 
             root.transform.SetActiveOnlyName("x", "none");
             Assert.Equal(new[] { false, true }, new[] { marker.gameObject.activeSelf, root.transform.Find("x").gameObject.activeSelf });
@@ -187,13 +191,14 @@ namespace MonoEngine.Tests
             Assert.True(UnityExtendFunc.ColliderIntersects(a, b));
             b.bounds = new Bounds(new Vector3(3, 0, 0), Vector3.one);
             Assert.False(UnityExtendFunc.ColliderIntersects(a, b));
-            Assert.Equal(new Vector3(1, 0, 0), new Vector3(1, 1, 0).MyProject(new Vector3(0, 1, 0)));
+            Assert.Equal(new Vector3(0, 1, 0), new Vector3(1, 1, 0).MyProject(new Vector3(0, 2, 0)));
 
             Assert.True("-1.5".IsNumeric());
             Assert.False("1a".IsNumeric());
             Assert.True("0".IsEqualZero());
             Assert.False("0.0".IsEqualZero());
             Assert.Equal(12, "a1b2".GetNumberInt());
+            Assert.Equal(-5, "a-5".GetNumberInt());
             Assert.Equal(0, "1.5".GetNumberInt());
             Assert.True(0.0000005f.FloatIszero());
             Assert.False(0.00001f.FloatIszero());

@@ -231,6 +231,12 @@ namespace MonoEngine.Tests
             rect.horizontalNormalizedPosition = 0.45f;
             helper.OnEndDrag(new PointerEventData { position = new Vector2(100, 0), delta = new Vector2(-5, 0) });
             Assert.Equal(1, helper.NowIndex);
+
+            helper.SrectDir = ScrollRectHelper.Direction.Vertical;
+            helper.OnBeginDrag(new PointerEventData { position = new Vector2(0, 100) });
+            rect.verticalNormalizedPosition = 0.45f;
+            helper.OnEndDrag(new PointerEventData { position = new Vector2(0, 300) });
+            Assert.Equal(2, helper.NowIndex);
         }
 
         [Fact]
@@ -253,13 +259,15 @@ namespace MonoEngine.Tests
             Host.ReportGesture("On_SimpleTap", gesture);
             Host.ReportGesture("On_LongTap", gesture);
             Assert.Contains("开启所有触摸消息", ConsoleLog.Of(() => touch.TouchActive(true)));
+            touch.TouchActive(true);
             Host.ReportGesture("On_Drag", gesture);
-            Assert.Equal(new[] { "tap", "drag", "long", "drag" }, log);
+            Host.ReportGesture("On_LongTap", gesture);
+            Assert.Equal(new[] { "tap", "drag", "drag", "long" }, log);
 
-            touch.LongTap(longTap, false);
+            touch.Drag(drag, false);
+            Host.ReportGesture("On_Drag", gesture);
             touch.Destroy();
             Host.ReportGesture("On_SimpleTap", gesture);
-            Host.ReportGesture("On_Drag", gesture);
             Host.ReportGesture("On_LongTap", gesture);
             Assert.Equal(4, log.Count);
         }
@@ -282,12 +290,13 @@ namespace MonoEngine.Tests
                 else if (e.EventHandlerType == typeof(UnityDispatcher.TriggerHandler)) h = new UnityDispatcher.TriggerHandler((g, c) => log.Add(n + (g == go && c == collider)));
                 else if (e.EventHandlerType == typeof(UnityDispatcher.CollisionHandler)) h = new UnityDispatcher.CollisionHandler((g, c) => log.Add(n + (g == go && c == collision)));
                 else if (e.EventHandlerType == typeof(UnityDispatcher.ControllerColliderHitHandler)) h = new UnityDispatcher.ControllerColliderHitHandler((g, c) => log.Add(n + (g == go && c == hit)));
+                else if (e.EventHandlerType == typeof(UnityDispatcher.ApplicationStateHandler)) h = new UnityDispatcher.ApplicationStateHandler((g, s) => log.Add(n + (g == go && s)));
                 else if (e.EventHandlerType == typeof(UnityDispatcher.TriggerHandler2D)) h = new UnityDispatcher.TriggerHandler2D((g, c) => log.Add(n + (g == go && c == collider2D)));
                 else h = new UnityDispatcher.RenderImageHandler((g, s, t) => log.Add(n + (g == go && s == source && t == dest)));
                 e.AddEventHandler(d, h);
             }
             string[] plain = { "OnMouseEnter", "OnMouseOver", "OnMouseExit", "OnMouseDown", "OnMouseUp", "OnMouseDrag", "OnBecameVisible", "OnBecameInvisible", "OnPreRender", "OnPostRender", "OnRenderObject", "OnApplicationPause", "OnApplicationFocus", "OnApplicationQuit", "OnGUI" };
-            foreach (string m in plain) Host.SendMessage(go, m);
+            foreach (string m in plain) Host.SendMessage(go, m, true);
             foreach (string m in new[] { "OnTriggerEnter", "OnTriggerExit", "OnTriggerStay" }) Host.SendMessage(go, m, collider);
             foreach (string m in new[] { "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" }) Host.SendMessage(go, m, collision);
             Host.SendMessage(go, "OnControllerColliderHit", hit);

@@ -152,7 +152,7 @@ namespace MonoEngine.Tests
             Host.Frame();
             Assert.Equal(new Vector2(0.5f, 1), rect.anchorMin);
             Assert.Equal(new Vector2(0.5f, 1), rect.pivot);
-            Assert.Equal(0, rect.sizeDelta.y);
+            Assert.Equal(550, rect.sizeDelta.y);
 
             Scene.Child(content.transform, "item", typeof(RectTransform));
             Host.Frame();
@@ -181,6 +181,8 @@ namespace MonoEngine.Tests
             Host.SetScreen(1280, 960);
             Camera narrow = new GameObject("narrow", typeof(Camera), typeof(CameraScale)).GetComponent<Camera>();
             Host.Frame();
+            Assert.Equal(80, narrow.fieldOfView, 3);
+            Host.SendMessage(narrow.gameObject, "Start");
             Assert.Equal(80, narrow.fieldOfView, 3);
 
             Host.SetScreen(1920, 1080);

@@ -25,7 +25,10 @@ namespace MonoEngine.Tests
             RecordAudio record = go.AddComponent<RecordAudio>();
             AudioSource source = go.GetComponent<AudioSource>();
 
-            Host.Run(1.05f);
+            Host.Run(0.5f);
+            AudioClip first = source.clip;
+            Host.Run(0.55f);
+            Assert.True(first == null);
             Assert.InRange(record.samplesMaxValue, 0.49f, 0.5f);
             Assert.True(record.microphoneWorking);
             Assert.False(record.audioclipWorking);

@@ -33,7 +33,7 @@ namespace MonoEngine.Tests
             Assert.IsType<LoginView>(view);
             Assert.Equal("LoginView", view.gameObject.name);
             Assert.Same(canvas, view.transform.parent);
-            Assert.Equal(2, view.transform.GetSiblingIndex());
+            Assert.Equal(3, view.transform.GetSiblingIndex());
             Assert.Same(view, mgr.Model.CacheDic["Login/LoginView"]);
             Assert.Contains(view, mgr.Model.ActiveViewList);
 
@@ -57,6 +57,13 @@ namespace MonoEngine.Tests
             MonoBehaviour missing = null;
             Assert.Contains("请使用Register方法注册UI对象！Nope", ConsoleLog.Of(() => missing = mgr.OpenWindow("Nope", canvas)));
             Assert.Null(missing);
+
+            Host.AddResource("UI/B/LoginView", new GameObject("p"));
+            mgr.Register("LoginView", typeof(LoginView));
+            mgr.Register("B/LoginView", typeof(LoginView));
+            Assert.NotNull(mgr.OpenWindow("B/LoginView", canvas));
+            mgr.Register("Login/LoginView", typeof(Image));
+            Assert.IsType<Image>(mgr.OpenWindow("Login/LoginView", canvas));
         }
 
         [Fact]
@@ -127,8 +134,10 @@ namespace MonoEngine.Tests
             assets.Register("Shop", typeof(Image), prefab);
             assets.Register("Shop", typeof(LoginView), prefab);
             Assert.True(assets.Model.IsRegister("Shop"));
+            for (int i = 0; i < 3; i++) Scene.Child(canvas, "c" + i);
 
             MonoBehaviour shop = assets.OpenWindow("Shop", canvas);
+            Assert.Equal(3, shop.transform.GetSiblingIndex());
             Assert.IsType<LoginView>(shop);
             Assert.Equal("Shop", shop.gameObject.name);
             Assert.Equal(Vector3.zero, shop.transform.localPosition);
@@ -139,7 +148,7 @@ namespace MonoEngine.Tests
             Assert.False(shop.gameObject.activeSelf);
             Assert.Same(shop, assets.OpenWindow("Shop", canvas));
             Assert.True(shop.gameObject.activeSelf);
-            Assert.Equal(1, shop.transform.GetSiblingIndex());
+            Assert.Equal(4, shop.transform.GetSiblingIndex());
             Assert.Equal("Shop", assets.Model.GetUiName(shop));
 
             assets.CloseWindow("Shop", true);
