@@ -93,6 +93,7 @@ namespace MonoEngine.Tests
             Assert.NotSame(view, again);
             Assert.Equal("LoginView", again.gameObject.name);
             Assert.Same(canvas, again.transform.parent);
+            Assert.Equal(new[] { again }, mgr.Model.ActiveViewList);
 
             Image other = again.gameObject.AddComponent<Image>();
             Assert.Equal("Login/LoginView", mgr.Model.GetUiName(other));
