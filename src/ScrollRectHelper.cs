@@ -13,7 +13,7 @@ namespace MonoEngine
             Vertical
         }
  
-        float _beginX;
+        float _beginPos;
         bool _isDrag;
         /// <summary>
         /// Holds normalized positions, one per page. For example, 4 pages give 0, 1/3, 2/3, 1.
@@ -49,7 +49,7 @@ namespace MonoEngine
  
         public virtual void OnBeginDrag(PointerEventData eventData) {
             _isDrag = true;
-            _beginX = SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y;
+            _beginPos = SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y;
         }
  
         public virtual void OnEndDrag(PointerEventData eventData) {
@@ -61,7 +61,7 @@ namespace MonoEngine
             int i = 0;
             // Compares the pointer position at the end of the drag with its position at the start,
             // along the scroll direction.
-            bool isUp = ((SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y) - _beginX > 0) ? true : false;
+            bool isUp = ((SrectDir == Direction.Horizontal ? eventData.position.x : eventData.position.y) - _beginPos > 0) ? true : false;
  
             
             var offset = Mathf.Abs(_listPageValue[i] - posValue);
