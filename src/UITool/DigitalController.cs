@@ -48,10 +48,10 @@ namespace MonoEngine.UITool {
                         }
                         else//交换元素，位置调整到数字大小相对位置（索引等于对应数）
                         {
-                            Sprite tempImage;
-                            tempImage = _DigitsSprite[i];
+                            Sprite tempSprite;
+                            tempSprite = _DigitsSprite[i];
                             _DigitsSprite[i] = _DigitsSprite[j];
-                            _DigitsSprite[j] = tempImage;
+                            _DigitsSprite[j] = tempSprite;
                             break;
                         }
                     }
