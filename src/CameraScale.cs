@@ -23,7 +23,7 @@ namespace MonoEngine {
                 z = y;
 
             Camera camera = gameObject.GetComponent<Camera>();
-            float k = System.Convert.ToSingle(z / 720f);
+            float k = System.Convert.ToSingle(z) / y;
             // Scales the kept field of view, so a Start run again, as in edit mode, does not
             // widen it again.
             if (baseFieldOfView == 0) baseFieldOfView = camera.fieldOfView;

@@ -108,7 +108,7 @@ namespace MonoEngine
         public virtual GameObject AddScreen() {
             // Clones the template page, and setting the parent with false keeps its local layout
             // values.
-            GameObject temp = (GameObject)Instantiate(transform.Find("Group/ScreenPart").gameObject);
+            GameObject temp = Instantiate(transform.Find("Group/ScreenPart").gameObject);
             temp.transform.SetParent(transform.Find("Group"),false);
             ListItem.Add(temp);
             ListPageValueInit();

@@ -22,8 +22,8 @@ namespace MonoEngine
 
             // Keeps the reference size's shorter side and widens the other to the screen ratio.
             // For example, 1280x720 on a 2340x1080 screen gives 1560x720.
-            float initRatio = (float)initW / (float)initH;
-            float curRatio = (float)screenWidth / (float)screenHeight;
+            float initRatio = (float)initW / initH;
+            float curRatio = (float)screenWidth / screenHeight;
 
             //游戏原始尺寸与实际尺寸作比较
             if (initRatio < curRatio)

@@ -100,7 +100,7 @@ namespace MonoEngine
 
                     // A reopened window is listed once, not again if already present.
                     if (!_model.ActiveViewList.Contains(Model.CacheDic[uiName]))
-                        _model.ActiveViewList.Add(Model.CacheDic[uiName] as MonoBehaviour);
+                        _model.ActiveViewList.Add(Model.CacheDic[uiName]);
                     //调整层级
                     if (isShowIndex)
                         _model.CacheDic[uiName].transform.SetAsLastSibling();
