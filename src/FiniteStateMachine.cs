@@ -51,8 +51,7 @@ public class FiniteStateMachine
         {
             return null;
         }
-        T cfsm = mStateStack.Peek().State as T;
-        return cfsm;
+        return mStateStack.Peek().State as T;
     }
 
     //每个状态都有一个IState接口，要定义一个FSMState类来保存一个对象的名字和相应的IState

@@ -35,12 +35,9 @@ namespace MonoEngine
                 initH = Mathf.FloorToInt(initW / curRatio);
             }
 
-            float sizeScalePercent = (float)initW / (float)screenWidth;
-
             //设置Content的size
             RectTransform rect = transform as RectTransform;
-            // Sizes only when this object has a RectTransform. sizeScalePercent is computed but
-            // not used.
+            // Sizes only when this object has a RectTransform.
             if (rect != null)
             {
                 rect.sizeDelta = new Vector2(initW, initH);

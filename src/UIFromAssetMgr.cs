@@ -150,8 +150,7 @@ namespace MonoEngine
                 Register(uiName, typeof(T), asset);
 
             // A failed open gives null, and GetComponent on it throws.
-            T view = OpenWindow(uiName, trParent, option).GetComponent<T>();
-            return view;
+            return OpenWindow(uiName, trParent, option).GetComponent<T>();
         }
 
 
@@ -164,8 +163,7 @@ namespace MonoEngine
                 return null;
             }
 
-            T view = OpenWindow(uiName, trParent, option).GetComponent<T>();
-            return view;
+            return OpenWindow(uiName, trParent, option).GetComponent<T>();
         }
 
 
